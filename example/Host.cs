@@ -27,7 +27,7 @@ public static class Host
                 new GameObject(name, typeof(Image));
             }
             GameObject menu = new GameObject("Menu", typeof(MenuControler), typeof(ScreenControler), typeof(SoundControler), typeof(AudioSource));
-            Fill(menu.GetComponent<MenuControler>(), "spButton", Placeholders<Sprite>("button", 9));
+            Fill(menu.GetComponent<MenuControler>(), "spButton", Sprites("button", 9));
         }
         if (scene == "Game")
         {
@@ -50,17 +50,17 @@ public static class Host
             new GameObject("ProgressBarText", typeof(Text)).transform.SetParent(barColor.transform);
 
             CardsControler cards = game.GetComponent<CardsControler>();
-            Fill(cards, "cards", Placeholders<Sprite>("card", 52));
-            Fill(cards, "spButton", Placeholders<Sprite>("button", 2));
+            Fill(cards, "cards", Sprites("card", 52));
+            Fill(cards, "spButton", Sprites("button", 2));
             Fill(cards, "sndPlace", new AudioClip { name = "place" });
             Fill(cards, "sndError", new AudioClip { name = "error" });
             Fill(game.GetComponent<ProgressBarControler>(), "sndWarning", new AudioClip { name = "warning" });
         }
     }
 
-    private static List<T> Placeholders<T>(string name, int count) where T : UnityEngine.Object, new()
+    private static List<Sprite> Sprites(string name, int count)
     {
-        return Enumerable.Range(0, count).Select(i => new T { name = name + i }).ToList();
+        return Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToList();
     }
 
     private static void Fill(object script, string field, object value)
