@@ -1,8 +1,11 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
 public class MenuTests
 {
+
     public MenuTests()
     {
         Play.NewPrefs();
@@ -22,5 +25,121 @@ public class MenuTests
         Assert.Equal("Version : 2.1", Play.Text("TextVersion").text);
         Assert.Equal("1234", Play.Text("TextHighScore").text);
         Assert.Equal("button2", Play.Sprite("ImgSound"));
+    }
+
+    [Fact]
+    public void J2_SoundSwitchStoresItAndTheNextSceneMutesOrNot()
+    {
+        Play.Load("Menu");
+        Assert.Equal("button8", Play.Sprite("ImgSound"));
+        Assert.True(Play.Script<AudioSource>().mute);
+
+        Play.Script<MenuControler>().ImgSound_Click();
+        Assert.Equal("button2", Play.Sprite("ImgSound"));
+        Assert.Equal(1, PlayerPrefs.GetInt("dravotor_sound"));
+        Play.Load("Game");
+        Assert.False(Play.Script<AudioSource>().mute);
+
+        Play.Load("Menu");
+        Play.Script<MenuControler>().ImgSound_Click();
+        Assert.Equal("button8", Play.Sprite("ImgSound"));
+        Assert.Equal(0, PlayerPrefs.GetInt("dravotor_sound"));
+        Play.Load("Game");
+        Assert.True(Play.Script<AudioSource>().mute);
+    }
+
+    [Fact]
+    public void J3_ResetStoresAndShowsZero()
+    {
+        PlayerPrefs.SetInt("dravotor_highscore", 500);
+        Play.Load("Menu");
+
+        Play.Script<MenuControler>().ImgReset_Click();
+
+        Assert.Equal(0, PlayerPrefs.GetInt("dravotor_highscore"));
+        Assert.Equal("0", Play.Text("TextHighScore").text);
+    }
+
+    [Fact]
+    public void J4_SiteLinkOpensTheAddress()
+    {
+        Play.Load("Menu");
+
+        Play.Script<MenuControler>().TextSite_Click();
+
+        Assert.Equal("www.cardgame.example", Application.openedURL);
+    }
+
+    [Fact]
+    public void J5_PlayLoadsTheGame()
+    {
+        Play.Load("Menu");
+
+        Play.Script<MenuControler>().ImgPlay_Click();
+        Engine.Frame(0f);
+
+        Assert.Equal("Game", Engine.scene);
+        Assert.NotNull(Play.Script<CardsControler>());
+    }
+
+    [Fact]
+    public void J6_QuitEndsTheHost()
+    {
+        StringWriter output = new StringWriter();
+        Console.SetIn(new StringReader("ImgQuit_Click\nImgPlay_Click\n"));
+        Console.SetOut(output);
+
+        Host.Main();
+
+        Assert.Contains("scene Menu", output.ToString());
+        Assert.DoesNotContain("scene Game", output.ToString());
+    }
+
+    [Fact]
+    public void J7_HoverFeedback()
+    {
+        Play.Load("Menu");
+        MenuControler menu = Play.Script<MenuControler>();
+
+        menu.ImgSound_MouseOn();
+        Assert.Equal("button3", Play.Sprite("ImgSound"));
+        menu.ImgSound_MouseOff();
+        Assert.Equal("button8", Play.Sprite("ImgSound"));
+        menu.ImgReset_MouseOn();
+        Assert.Equal("button5", Play.Sprite("ImgReset"));
+        menu.ImgReset_MouseOff();
+        Assert.Equal("button4", Play.Sprite("ImgReset"));
+        menu.ImgQuit_MouseOn();
+        Assert.Equal("button7", Play.Sprite("ImgQuit"));
+        menu.ImgQuit_MouseOff();
+        Assert.Equal("button6", Play.Sprite("ImgQuit"));
+        menu.TextSite_MouseOn();
+        Assert.Equal(Color.blue, Play.Text("TextSite").color);
+        menu.TextSite_MouseOff();
+        Assert.Equal(Play.Gold, Play.Text("TextSite").color);
+        menu.ImgPlay_MouseOn();
+        Assert.Equal("button1", Play.Sprite("ImgPlay"));
+        menu.ImgPlay_MouseOff();
+        Assert.Equal("button0", Play.Sprite("ImgPlay"));
+        menu.ImgPlay_Click();
+        menu.ImgPlay_MouseOn();
+        Assert.Equal("button0", Play.Sprite("ImgPlay"));
+
+        Engine.Frame(0f);
+        CardsControler cards = Play.Script<CardsControler>();
+        cards.ImgQuit_MouseOn();
+        Assert.Equal("button1", Play.Sprite("ImgQuit"));
+        cards.ImgQuit_MouseOff();
+        Assert.Equal("button0", Play.Sprite("ImgQuit"));
+    }
+
+    [Fact]
+    public void J14_WindowIs800x600Windowed()
+    {
+        Screen.SetResolution(1, 1, true);
+
+        Play.Load("Menu");
+
+        Assert.Equal((800, 600, false), (Screen.width, Screen.height, Screen.fullScreen));
     }
 }

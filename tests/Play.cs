@@ -14,6 +14,11 @@ using Xunit;
 /// </summary>
 static class Play
 {
+    /// <summary>
+    /// The scripts' base colour for labels, the bar and the site link.
+    /// </summary>
+    public static readonly Color Gold = new Color(200f / 255f, 145f / 255f, 30f / 255f);
+
     public static void NewPrefs()
     {
         PlayerPrefs.path = Path.Combine(Path.GetTempPath(), "cardgame-test-" + Guid.NewGuid() + ".txt");
@@ -50,5 +55,28 @@ static class Play
         string played = string.Join(",", source.played.Select(clip => clip.name));
         source.played.Clear();
         return played;
+    }
+}
+
+/// <summary>
+/// Reaches the scripts' private members, as the engine's serialisation does.
+/// </summary>
+static class Private
+{
+    const System.Reflection.BindingFlags Flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+
+    public static object Get(object script, string field)
+    {
+        return script.GetType().GetField(field, Flags).GetValue(script);
+    }
+
+    public static void Set(object script, string field, object value)
+    {
+        script.GetType().GetField(field, Flags).SetValue(script, value);
+    }
+
+    public static void Call(object script, string method, params object[] arguments)
+    {
+        script.GetType().GetMethod(method, Flags).Invoke(script, arguments);
     }
 }
