@@ -63,7 +63,7 @@ public static class Host
         return Enumerable.Range(0, count).Select(i => new Sprite { name = name + i }).ToList();
     }
 
-    private static void Fill(object script, string field, object value)
+    public static void Fill(object script, string field, object value)
     {
         script.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(script, value);
     }

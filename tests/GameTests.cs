@@ -78,7 +78,7 @@ public class GameTests
         for (int i = 0; i < 5; i++)
         {
             Assert.Equal("", Play.Text("TextHighScore").text);
-            Private.Set(cards, "intDonne", royalFlush[i]);
+            Host.Fill(cards, "intDonne", royalFlush[i]);
             cards.BtnClick(i);
         }
         Assert.Equal("300 points", Play.Text("TextHighScore").text);
@@ -139,7 +139,7 @@ public class GameTests
     public void J11_RecordIsRaisedOnlyWhenScoreTimesSecondsLeftBeatsIt(int stored, int record)
     {
         PlayerPrefs.SetInt("dravotor_highscore", stored);
-        Private.Set(cards, "intScore", 10);
+        Host.Fill(cards, "intScore", 10);
         Wait(30);
 
         Private.Call(cards, "WinGame");

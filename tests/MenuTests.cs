@@ -95,42 +95,35 @@ public class MenuTests
         Assert.DoesNotContain("scene Game", output.ToString());
     }
 
+    private static void Hover(Action on, Action off, string image, string shownOn, string shownOff)
+    {
+        on();
+        Assert.Equal(shownOn, Play.Sprite(image));
+        off();
+        Assert.Equal(shownOff, Play.Sprite(image));
+    }
+
     [Fact]
     public void J7_HoverFeedback()
     {
         Play.Load("Menu");
         MenuControler menu = Play.Script<MenuControler>();
 
-        menu.ImgSound_MouseOn();
-        Assert.Equal("button3", Play.Sprite("ImgSound"));
-        menu.ImgSound_MouseOff();
-        Assert.Equal("button8", Play.Sprite("ImgSound"));
-        menu.ImgReset_MouseOn();
-        Assert.Equal("button5", Play.Sprite("ImgReset"));
-        menu.ImgReset_MouseOff();
-        Assert.Equal("button4", Play.Sprite("ImgReset"));
-        menu.ImgQuit_MouseOn();
-        Assert.Equal("button7", Play.Sprite("ImgQuit"));
-        menu.ImgQuit_MouseOff();
-        Assert.Equal("button6", Play.Sprite("ImgQuit"));
+        Hover(menu.ImgSound_MouseOn, menu.ImgSound_MouseOff, "ImgSound", "button3", "button8");
+        Hover(menu.ImgReset_MouseOn, menu.ImgReset_MouseOff, "ImgReset", "button5", "button4");
+        Hover(menu.ImgQuit_MouseOn, menu.ImgQuit_MouseOff, "ImgQuit", "button7", "button6");
+        Hover(menu.ImgPlay_MouseOn, menu.ImgPlay_MouseOff, "ImgPlay", "button1", "button0");
         menu.TextSite_MouseOn();
         Assert.Equal(Color.blue, Play.Text("TextSite").color);
         menu.TextSite_MouseOff();
         Assert.Equal(Play.Gold, Play.Text("TextSite").color);
-        menu.ImgPlay_MouseOn();
-        Assert.Equal("button1", Play.Sprite("ImgPlay"));
-        menu.ImgPlay_MouseOff();
-        Assert.Equal("button0", Play.Sprite("ImgPlay"));
         menu.ImgPlay_Click();
         menu.ImgPlay_MouseOn();
         Assert.Equal("button0", Play.Sprite("ImgPlay"));
 
         Engine.Frame(0f);
         CardsControler cards = Play.Script<CardsControler>();
-        cards.ImgQuit_MouseOn();
-        Assert.Equal("button1", Play.Sprite("ImgQuit"));
-        cards.ImgQuit_MouseOff();
-        Assert.Equal("button0", Play.Sprite("ImgQuit"));
+        Hover(cards.ImgQuit_MouseOn, cards.ImgQuit_MouseOff, "ImgQuit", "button1", "button0");
     }
 
     [Fact]

@@ -59,7 +59,7 @@ static class Play
 }
 
 /// <summary>
-/// Reaches the scripts' private members, as the engine's serialisation does.
+/// Reads the scripts' private members and calls their private methods; Host.Fill sets their fields.
 /// </summary>
 static class Private
 {
@@ -68,11 +68,6 @@ static class Private
     public static object Get(object script, string field)
     {
         return script.GetType().GetField(field, Flags).GetValue(script);
-    }
-
-    public static void Set(object script, string field, object value)
-    {
-        script.GetType().GetField(field, Flags).SetValue(script, value);
     }
 
     public static void Call(object script, string method, params object[] arguments)
