@@ -37,7 +37,7 @@ public class MenuControler : MonoBehaviour
     //Envoi vers le site internet
     public void TextSite_Click()
     {
-        Application.OpenURL("www.cardgame.example");
+        Application.OpenURL("https://www.cardgame.example");
     }
 
     // Changement de couleur du site internet

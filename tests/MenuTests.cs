@@ -67,7 +67,7 @@ public class MenuTests
 
         Play.Script<MenuControler>().TextSite_Click();
 
-        Assert.Equal("www.cardgame.example", Application.openedURL);
+        Assert.Equal("https://www.cardgame.example", Application.openedURL);
     }
 
     [Fact]
