@@ -10,6 +10,7 @@ public class ProgressBarControler : MonoBehaviour
 {
 
     [SerializeField] private int startVal = 120;
+    private int maxVal;
     
     [SerializeField] private AudioClip sndWarning;
 
@@ -35,6 +36,7 @@ public class ProgressBarControler : MonoBehaviour
     void Start()
     {
         pbImage.color = changeColor;
+        maxVal = startVal;
         // Formats as mm:ss; for example, 120 shows "02:00".
         pbText.text = string.Format("{0:00}:{1:00}", (startVal / 60) % 60, startVal % 60);
         StartCoroutine(Pause());
@@ -48,9 +50,7 @@ public class ProgressBarControler : MonoBehaviour
             startVal--;
             pbText.text = string.Format("{0:00}:{1:00}", (startVal / 60) % 60, startVal % 60);
             float newValue = startVal;
-            // The divisor is fixed at 120 rather than the starting value, so a different startVal
-            // makes the fill out of scale.
-            pbImage.fillAmount = newValue / (float)120;
+            pbImage.fillAmount = newValue / (float)maxVal;
 
             // In the last 20 seconds a warning sound plays every tick, and the colours alternate
             // red on even seconds.
