@@ -10,7 +10,6 @@ public class ProgressBarControler : MonoBehaviour
 {
 
     [SerializeField] private int startVal = 120;
-    private int maxVal;
     
     [SerializeField] private AudioClip sndWarning;
 
@@ -36,7 +35,6 @@ public class ProgressBarControler : MonoBehaviour
     void Start()
     {
         pbImage.color = changeColor;
-        maxVal = startVal;
         // Formats as mm:ss; for example, 120 shows "02:00".
         pbText.text = string.Format("{0:00}:{1:00}", (startVal / 60) % 60, startVal % 60);
         StartCoroutine(Pause());
@@ -44,6 +42,7 @@ public class ProgressBarControler : MonoBehaviour
 
     IEnumerator Pause()
     {
+        int maxVal = startVal;
         while (startVal > 0)
         {
             yield return new WaitForSeconds(1);
