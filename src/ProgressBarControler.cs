@@ -49,7 +49,7 @@ public class ProgressBarControler : MonoBehaviour
             startVal--;
             pbText.text = string.Format("{0:00}:{1:00}", (startVal / 60) % 60, startVal % 60);
             float newValue = startVal;
-            pbImage.fillAmount = newValue / (float)maxVal;
+            pbImage.fillAmount = newValue / maxVal;
 
             // In the last 20 seconds a warning sound plays every tick, and the colours alternate
             // red on even seconds.
