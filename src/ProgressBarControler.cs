@@ -37,10 +37,10 @@ public class ProgressBarControler : MonoBehaviour
         pbImage.color = changeColor;
         // Formats as mm:ss; for example, 120 shows "02:00".
         pbText.text = string.Format("{0:00}:{1:00}", (startVal / 60) % 60, startVal % 60);
-        StartCoroutine(Pause());
+        StartCoroutine(CountDown());
     }
 
-    IEnumerator Pause()
+    IEnumerator CountDown()
     {
         int maxVal = startVal;
         while (startVal > 0)
