@@ -263,7 +263,7 @@ public class CardsControler : MonoBehaviour
             {
                 // Each slot counts how many later cards share its rank. A triple or quad then
                 // skips its duplicates so they are not counted again as pairs.
-                arrayValue[i] = 1; ;
+                arrayValue[i] = 1;
                 for (int j = i + 1; j < 5; j++)
                 {
                     if (arrayNumber[i] == arrayNumber[j])

@@ -103,7 +103,7 @@ public class MenuControler : MonoBehaviour
     // Pour gérer la réinitialisation du highscore
     public void ImgReset_Click()
     {
-        PlayerPrefs.SetInt("dravotor_highscore", 0); ;
+        PlayerPrefs.SetInt("dravotor_highscore", 0);
         GameObject.Find("TextHighScore").GetComponent<Text>().text = "0";
     }
 
