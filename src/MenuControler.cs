@@ -26,7 +26,7 @@ public class MenuControler : MonoBehaviour
         GameObject.Find("TextVersion").GetComponent<Text>().text = "Version : " + UnityEngine.Application.version;
 
         // A missing key reads as 0, so sound starts muted until it has been switched on once.
-        isPlayingSound = PlayerPrefs.GetInt("dravotor_sound") == 0 ? false : true;
+        isPlayingSound = PlayerPrefs.GetInt("dravotor_sound") != 0;
 
         // Index 2 is the sound-on sprite and index 8 is the muted sprite; the list needs at least
         // nine entries.
