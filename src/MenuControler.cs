@@ -22,8 +22,8 @@ public class MenuControler : MonoBehaviour
     // Initialisation de l'affichages des élements dont les TextApplication et TextVersion et du son et du highscore
     private void Awake()
     {
-        GameObject.Find("TextApplication").GetComponent<Text>().text = UnityEngine.Application.productName;
-        GameObject.Find("TextVersion").GetComponent<Text>().text = "Version : " + UnityEngine.Application.version;
+        GameObject.Find("TextApplication").GetComponent<Text>().text = Application.productName;
+        GameObject.Find("TextVersion").GetComponent<Text>().text = "Version : " + Application.version;
 
         // A missing key reads as 0, so sound starts muted until it has been switched on once.
         isPlayingSound = PlayerPrefs.GetInt("dravotor_sound") != 0;
@@ -120,7 +120,7 @@ public class MenuControler : MonoBehaviour
     // Pour gèrer la sortie 
     public void ImgQuit_Click()
     {
-        UnityEngine.Application.Quit();
+        Application.Quit();
     }
 
     public void ImgQuit_MouseOn()
