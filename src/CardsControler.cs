@@ -284,7 +284,8 @@ public class CardsControler : MonoBehaviour
             }
 
             // After sorting, the two largest counts identify the hand. Example: ranks 5,5,5,9,9
-            // give counts sorted 1,1,1,2,3, which is a full house (21).
+            // give counts sorted -1,1,1,2,3, as the slot skipped after the triple keeps -1: a full
+            // house (21).
             Array.Sort(arrayValue);
 
             if (arrayValue[3] == 1 && arrayValue[4] == 2)
