@@ -28,7 +28,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J8_DealShowsACardThatIsNotOnTheGrid()
+    public void DealShowsACardThatIsNotOnTheGrid()
     {
         for (int i = 0; i < 25; i++)
         {
@@ -40,7 +40,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_PlacePutsTheDealtCardOnColumnNMod5RowNDiv5()
+    public void PlacePutsTheDealtCardOnColumnNMod5RowNDiv5()
     {
         string dealt = Play.Sprite("ImgDonne");
 
@@ -51,7 +51,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J9_OneUsedCellMayBeReplacedOnceThenUsedCellsAreRefused()
+    public void OneUsedCellMayBeReplacedOnceThenUsedCellsAreRefused()
     {
         cards.BtnClick(0);
         cards.BtnClick(1);
@@ -72,7 +72,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_AFullRowScoresAndLightsItsLabelUntilTheNextPlacement()
+    public void AFullRowScoresAndLightsItsLabelUntilTheNextPlacement()
     {
         int[] royalFlush = { 9, 10, 11, 12, 0 };
         for (int i = 0; i < 5; i++)
@@ -102,7 +102,7 @@ public class GameTests
     [InlineData(new[] { 12, 0, 9, 10, 11 }, 300, "TextLevel0")]
     [InlineData(new[] { 0, 2, 4, 6, 21 }, 0, null)]
     [InlineData(new[] { 0, 9, 10, 11, -1 }, 0, null)]
-    public void J10_HandsScoreTheirPointsAndLightTheirLabel(int[] line, int points, string label)
+    public void HandsScoreTheirPointsAndLightTheirLabel(int[] line, int points, string label)
     {
         Private.Call(cards, "GetPoints", line);
 
@@ -114,7 +114,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_The26thPlacementStoresTheRoundAndLoadsWinGame()
+    public void The26thPlacementStoresTheRoundAndLoadsWinGame()
     {
         Wait(30);
         for (int i = 0; i < 25; i++)
@@ -136,7 +136,7 @@ public class GameTests
     [Theory]
     [InlineData(899, 900)]
     [InlineData(901, 901)]
-    public void J11_RecordIsRaisedOnlyWhenScoreTimesSecondsLeftBeatsIt(int stored, int record)
+    public void RecordIsRaisedOnlyWhenScoreTimesSecondsLeftBeatsIt(int stored, int record)
     {
         PlayerPrefs.SetInt("dravotor_highscore", stored);
         Host.Fill(cards, "intScore", 10);
@@ -148,7 +148,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_ClockShowsTwoMinutesAndCountsDownEachSecond()
+    public void ClockShowsTwoMinutesAndCountsDownEachSecond()
     {
         Assert.Equal("02:00", Play.Text("ProgressBarText").text);
 
@@ -159,7 +159,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_LastTwentySecondsWarnAndFlashRedThenGameOver()
+    public void LastTwentySecondsWarnAndFlashRedThenGameOver()
     {
         UnityEngine.UI.Image bar = GameObject.Find("ProgressBarColor").GetComponent<UnityEngine.UI.Image>();
         Wait(99);
@@ -179,7 +179,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_QuitGoesBackToTheMenu()
+    public void QuitGoesBackToTheMenu()
     {
         cards.ImgQuit_Click();
         Engine.Frame(0f);

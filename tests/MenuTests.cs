@@ -12,7 +12,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J1_MenuOpensWithProductVersionRecordAndSound()
+    public void MenuOpensWithProductVersionRecordAndSound()
     {
         Application.productName = "Cards";
         Application.version = "2.1";
@@ -28,7 +28,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_SoundSwitchStoresItAndTheNextSceneMutesOrNot()
+    public void SoundSwitchStoresItAndTheNextSceneMutesOrNot()
     {
         Play.Load("Menu");
         Assert.Equal("button8", Play.Sprite("ImgSound"));
@@ -49,7 +49,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_ResetStoresAndShowsZero()
+    public void ResetStoresAndShowsZero()
     {
         PlayerPrefs.SetInt("dravotor_highscore", 500);
         Play.Load("Menu");
@@ -61,7 +61,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_SiteLinkOpensTheAddress()
+    public void SiteLinkOpensTheAddress()
     {
         Play.Load("Menu");
 
@@ -71,7 +71,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_PlayLoadsTheGame()
+    public void PlayLoadsTheGame()
     {
         Play.Load("Menu");
 
@@ -83,7 +83,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_QuitEndsTheHost()
+    public void QuitEndsTheHost()
     {
         StringWriter output = new StringWriter();
         Console.SetIn(new StringReader("ImgQuit_Click\nImgPlay_Click\n"));
@@ -104,7 +104,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J7_HoverFeedback()
+    public void HoverFeedback()
     {
         Play.Load("Menu");
         MenuControler menu = Play.Script<MenuControler>();
@@ -127,7 +127,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J14_WindowIs800x600Windowed()
+    public void WindowIs800x600Windowed()
     {
         Screen.SetResolution(1, 1, true);
 
